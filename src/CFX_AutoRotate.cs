@@ -1,0 +1,15 @@
+/*
+ * Rotates this object each frame at a per-second rate, in the chosen space.
+ */
+using UnityEngine;
+
+public class CFX_AutoRotate : MonoBehaviour
+{
+    public Vector3 rotation;
+    public Space space = Space.Self;
+    
+    void Update ()
+    {
+        transform.Rotate( rotation*Time.deltaTime, space);
+    }
+}
