@@ -637,7 +637,7 @@ public class ManagerJuego : MonoBehaviour
             }
             // Leaves inGame at once, so later triggers and every game step in Update stop while
             // AnimarMuerte runs.
-            estado = "animacionmuerte";
+            estado = "animacionMuerte";
             StartCoroutine(AnimarMuerte());
         }
 
