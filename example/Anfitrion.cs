@@ -1,6 +1,7 @@
 // Hace de anfitrion en lugar de Unity: registra las escenas, carga Main y lee las ordenes del
 // jugador, una por linea: frames, tap, key, swipe, click, ad y show.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Monetization;
 using UnityEngine.UI;
@@ -14,7 +15,14 @@ public static class Anfitrion
         string linea;
         while ((linea = Console.ReadLine()) != null)
         {
-            Ejecutar(linea);
+            try
+            {
+                Ejecutar(linea);
+            }
+            catch (FormatException)
+            {
+                Console.WriteLine("Unknown command: " + linea);
+            }
         }
     }
 
@@ -46,13 +54,14 @@ public static class Anfitrion
                 Engine.Key(p[1]);
                 break;
             case "swipe/4":
+                Vector2 hasta = new Vector2(float.Parse(p[3]), float.Parse(p[4]));
                 Engine.Touch(0, TouchPhase.Began, new Vector2(float.Parse(p[1]), float.Parse(p[2])));
-                Engine.Touch(1, TouchPhase.Ended, new Vector2(float.Parse(p[3]), float.Parse(p[4])));
+                Engine.Touch(1, TouchPhase.Ended, hasta);
                 break;
             case "click/1":
                 Click(p[1]);
                 break;
-            case "ad/1":
+            case "ad/1" when "watched skipped failed none".Split(' ').Contains(p[1]):
                 Monetization.adLoaded = p[1] != "none";
                 Monetization.result = p[1] == "skipped" ? ShowResult.Skipped : p[1] == "failed" ? ShowResult.Failed : ShowResult.Finished;
                 break;

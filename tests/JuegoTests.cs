@@ -59,6 +59,8 @@ public class JuegoTests : Prueba
         Empezar();
         Jugar("key left", "frames 10", "key left", "frames 10");
         Assert.Equal(-3f, Nave().x);
+        Jugar("key right", "frames 10");
+        Assert.Equal(0f, Nave().x);
     }
 
     [Fact]
