@@ -88,6 +88,8 @@ public class ManagerJuego : MonoBehaviour
     private Vector2 firstPressPos;
     private Vector2 secondPressPos;
     private Vector2 currentSwipe;
+    // Solo se mide un toque cuyo inicio se ha leido en juego
+    private bool toqueEmpezado;
     [Header("Objetos para los powerups")]
     public Text textoScore;
     public Text textoEstrellas;
@@ -234,6 +236,7 @@ public class ManagerJuego : MonoBehaviour
         {
             panelTap.SetActive(false);
             estado = "inGame";
+            toqueEmpezado = false;
         }
     }
 
@@ -291,10 +294,12 @@ public class ManagerJuego : MonoBehaviour
                 if (t.phase == TouchPhase.Began)
                 {
                     firstPressPos = new Vector2(t.position.x, t.position.y);
+                    toqueEmpezado = true;
                 }
 
-                if (t.phase == TouchPhase.Ended)
+                if (t.phase == TouchPhase.Ended && toqueEmpezado)
                 {
+                    toqueEmpezado = false;
                     secondPressPos = new Vector2(t.position.x, t.position.y);
 
                     currentSwipe = new Vector3(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
@@ -328,6 +333,10 @@ public class ManagerJuego : MonoBehaviour
                     }
                 }
             }
+        }
+        else
+        {
+            toqueEmpezado = false;
         }
         #endregion
     }

@@ -53,9 +53,9 @@ public class UnityAdsManager : MonoBehaviour
         ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
         if (ad != null)
         {
+            AudioListener.volume = 0f;
             ad.Show(AdResultado);
         }
-        AudioListener.volume = 0f;
     }
 
     private void AdResultado(ShowResult showResult) {
@@ -63,6 +63,7 @@ public class UnityAdsManager : MonoBehaviour
         switch (showResult)
         {
             case ShowResult.Failed:
+                AudioListener.volume = 1f;
                 break;
             case ShowResult.Skipped:
                 videoCerrado = true;

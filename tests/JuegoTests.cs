@@ -83,6 +83,20 @@ public class JuegoTests : Prueba
     }
 
     [Fact]
+    public void G4_UnToqueQueEmpiezaSinLeerseNoMueveLaNave()
+    {
+        // Empieza en el tap para jugar, antes y despues de revivir con un toque sin acabar
+        PlayerPrefs.SetInt("revives", 1);
+        Jugar("click BotonJugar", "frames 1", "swipe 500 500 500 100", "frames 12");
+        Assert.Equal(0f, Nave().x);
+        Jugar("tap", "frames 140", "click BotonRevivir", "swipe 500 500 500 100", "frames 12");
+        Assert.Equal(0f, Nave().x);
+        // Empieza durante un cambio de carril con un toque sin acabar
+        Jugar("tap", "frames 1", "key left", "frames 7", "swipe 500 500 520 100", "frames 12");
+        Assert.Equal(-3f, Nave().x);
+    }
+
+    [Fact]
     public void G5_LosObstaculosVienenSeRetiranYVuelven()
     {
         PlayerPrefs.SetInt("shields", 1);

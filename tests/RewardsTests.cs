@@ -29,4 +29,13 @@ public class RewardsTests : Prueba
         Assert.Equal(6, PlayerPrefs.GetInt("estrellas"));
         Assert.False(Activo("BotonDoblar"));
     }
+
+    [Theory]
+    [InlineData("none")]
+    [InlineData("failed")]
+    public void R2_UnVideoQueNoSeVeDevuelveElSonido(string anuncio)
+    {
+        Jugar("ad " + anuncio, "click BotonDoblar", "frames 1");
+        Assert.Equal(1f, AudioListener.volume);
+    }
 }
