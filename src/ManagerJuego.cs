@@ -521,8 +521,7 @@ public class ManagerJuego : MonoBehaviour
             {
                 if(!prefabsActuales.Contains(i))
                 {
-                    int insert = i;
-                    ints.Add(insert);
+                    ints.Add(i);
                 }
             }
             Debug.Log(ints);
@@ -548,8 +547,7 @@ public class ManagerJuego : MonoBehaviour
                 {
                     if (!prefabsActuales.Contains(i))
                     {
-                        int insert = i;
-                        ints.Add(insert);
+                        ints.Add(i);
                     }
                 }
                 int rand2 = Random.Range(0, ints.Count);

@@ -49,8 +49,7 @@ public class UnityAdsManager : MonoBehaviour
         videoCerrado = false;
         videoVisto = false;
         videoTerminado = false;
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
         if (ad != null)
         {
             AudioListener.volume = 0f;
