@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -31,9 +32,9 @@ public class Menu : MonoBehaviour
 
     public Text estrellas;
     public Text best;
-    public System.Collections.Generic.List<GameObject> modelosNaves;
-    public System.Collections.Generic.List<int> preciosNaves;
-    private System.Collections.Generic.List<int> navesCompradas;
+    public List<GameObject> modelosNaves;
+    public List<int> preciosNaves;
+    private List<int> navesCompradas;
     private int naveActual;
 
     public AudioSource audio;
@@ -51,7 +52,7 @@ public class Menu : MonoBehaviour
         estrellas.text = "" + PlayerPrefs.GetInt("estrellas", 0);
         best.text = "" + PlayerPrefs.GetInt("best", 0);
 
-        navesCompradas = new System.Collections.Generic.List<int>();
+        navesCompradas = new List<int>();
 
         //Nave actual
 
@@ -65,8 +66,7 @@ public class Menu : MonoBehaviour
         {
             if (!string.IsNullOrEmpty(value))
             {
-                int i = int.Parse(value);
-                navesCompradas.Add(i);
+                navesCompradas.Add(int.Parse(value));
             }
         }
     }
